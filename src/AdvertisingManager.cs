@@ -88,7 +88,7 @@ public class AdvertisingManager : MonoBehaviour
     #endregion
 
     #region Reward Ads
-    public void ShowRewardedAd(bool isRewarded)
+    public void ShowRewardedAd(bool isRewarded = false)
     {
         Debug.Log("Show Video rev:" + isRewarded);
         // Kept in a field because the outcome arrives later in UnityAds_HandleShowResult. false

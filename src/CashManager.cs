@@ -48,17 +48,17 @@ public class CashManager : MonoBehaviour
     {
         if (value > cashValue)
             value = cashValue;
-        cashValue += value;
+        cashValue -= value;
         PlayerPrefs.SetInt("CashValue", cashValue);
         PlayerPrefs.Save();
-        instance.StartCoroutine(SetCashAnim(value, delay));
-        addedCash = value;
+        instance.StartCoroutine(SetCashAnim(-value, delay));
+        addedCash = -value;
         CashAdder.startAnimation = true;
     }
 
     public static bool AllowSub(int value)
     {
-        return true;
+        return cashValue >= value;
     }
     #endregion
 

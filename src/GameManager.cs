@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Utility.Advertising;
-using Utility.GameService;
+using VALRETIX;
 
 public class GameManager : MonoBehaviour {
     public static GameManager instance;
@@ -116,31 +115,31 @@ public class GameManager : MonoBehaviour {
     bool[] scoreAchievement = new bool[8];
     float[] scoreAchievementValue = new float[] { 25f, 50f, 75f, 100f, 200f, 300f, 500f, 1000f };
     string[] scoreAchievementCode = new string[] {
-        "YOUR_SCORE_ACHIEVEMENT_ID_1",
-        "YOUR_SCORE_ACHIEVEMENT_ID_2",
-        "YOUR_SCORE_ACHIEVEMENT_ID_3",
-        "YOUR_SCORE_ACHIEVEMENT_ID_4",
-        "YOUR_SCORE_ACHIEVEMENT_ID_5",
-        "YOUR_SCORE_ACHIEVEMENT_ID_6",
-        "YOUR_SCORE_ACHIEVEMENT_ID_7",
-        "YOUR_SCORE_ACHIEVEMENT_ID_8" };
+        GPGSIDs.achievement_25_seconds,
+        GPGSIDs.achievement_50_seconds,
+        GPGSIDs.achievement_75_seconds,
+        GPGSIDs.achievement_100_seconds,
+        GPGSIDs.achievement_200_seconds,
+        GPGSIDs.achievement_300_seconds,
+        GPGSIDs.achievement_500_seconds,
+        GPGSIDs.achievement_1000_seconds };
 
     bool[] knotsAchievement = new bool[5];
     float[] knotsAchievementValue = new float[] { 500, 1000, 10000, 50000, 100000 };
     string[] knotsAchievementCode = new string[] {
-        "YOUR_KNOTS_ACHIEVEMENT_ID_1",
-        "YOUR_KNOTS_ACHIEVEMENT_ID_2",
-        "YOUR_KNOTS_ACHIEVEMENT_ID_3",
-        "YOUR_KNOTS_ACHIEVEMENT_ID_4",
-        "YOUR_KNOTS_ACHIEVEMENT_ID_5" };
+        GPGSIDs.achievement_500_knots,
+        GPGSIDs.achievement_1000_knots,
+        GPGSIDs.achievement_10000_knots,
+        GPGSIDs.achievement_50000_knots,
+        GPGSIDs.achievement_100000_knots };
 
     bool[] gamesAchievement = new bool[4];
     float[] gamesAchievementValue = new float[] { 50, 100, 500, 1000 };
     string[] gamesAchievementCode = new string[] {
-        "YOUR_GAMES_ACHIEVEMENT_ID_1",
-        "YOUR_GAMES_ACHIEVEMENT_ID_2",
-        "YOUR_GAMES_ACHIEVEMENT_ID_3",
-        "YOUR_GAMES_ACHIEVEMENT_ID_4" };
+        GPGSIDs.achievement_50_games,
+        GPGSIDs.achievement_100_games,
+        GPGSIDs.achievement_500_games,
+        GPGSIDs.achievement_1000_games };
 
     #endregion
 

@@ -15,7 +15,7 @@ public class RewardManager : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		bool isReady = AdvertisingManager.instance.IsRewardedReady(false);
+		bool isReady = AdvertisingManager.instance.IsRewardedReady();
 		// Hided makes each branch fire once per change, so the button updates only on transitions.
 		if (isReady && hided && isEnabled) {
 			targetAlpha = 1;

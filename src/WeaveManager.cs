@@ -448,7 +448,7 @@ public class WeaveManager : MonoBehaviour {
 			continueTimes = 3;
 			GameManager.instance.EndGame (true);
 			yield return new WaitForSeconds (0.4f);
-			MenuManager.instance.ShowAdHelp (isRewReady ? ContinueManager.Mod.WATCH : ContinueManager.Mod.SPEND);
+			MenuManager.instance.ShowAdHelp (isRewReady ? ContinueManager.Mod.Ads : ContinueManager.Mod.Coins);
 		} else {
 			GameManager.instance.EndGame (false);
 			yield return new WaitForSeconds (0.4f);
