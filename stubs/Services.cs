@@ -13,10 +13,10 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>Every placement is ready unless a test sets this to false.</summary>
-        public static bool ready = true;
+        /// <summary>Every placement is ready unless a test names it here.</summary>
+        public static readonly HashSet<string> unready = new HashSet<string>();
 
-        public static bool IsReady(string placementId) { return ready; }
+        public static bool IsReady(string placementId) { return !unready.Contains(placementId); }
 
         public static void Show(string placementId) { Show(placementId, null); }
 

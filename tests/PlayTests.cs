@@ -1,33 +1,117 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlayTests
 {
-    [Fact]
-    public void J3_try()
+    static Session NoTutorial(int cash = 0, float best = 0)
     {
-        using Session s = new Session().Launch(() =>
+        return new Session().Launch(() =>
         {
             PlayerPrefs.SetInt("ShowTutorial", 0);
-            PlayerPrefs.SetInt("CashValue", 2000);
-            Advertisement.ready = false;
+            PlayerPrefs.SetInt("PreAuthenticated", 1);
+            PlayerPrefs.SetInt("CashValue", cash);
+            PlayerPrefs.SetFloat("BestTime", best);
+            Advertisement.unready.Add("rewardedVideo");
         });
+    }
+
+    [Fact]
+    public void J2_RoundRunsFromFirstSwapToScoreScreenWithTimeBestAndCoins()
+    {
+        using Session s = NoTutorial(best: 3);
+        Assert.Contains("Open menus: \n", s.Do("click MenuManager Reset 0.2", "wait 1", "show"));
+        Assert.False(GameManager.started);
+        float line = Session.Get<RectTransform>("BestLine").anchoredPosition.y;
+        s.Untie();
+        Assert.True(GameManager.started);
+        float speed = DifficultManager.instance.velocity;
+        s.PlayUntil(3.5f);
+        string shown = s.Do("show");
+        Assert.Contains("BestLabel_Panel", shown);
+        Assert.Contains("ActualTime_Sec \"3\"", shown);
+        Assert.True(Session.Get<RectTransform>("BestLine").anchoredPosition.y < line);
+        s.PlayUntil(8);
+        Assert.DoesNotContain("BestLabel_Panel", s.Do("show"));
+        Assert.True(DifficultManager.instance.velocity > speed);
+        s.WaitFor(() => !GameManager.inGame);
+        Assert.Contains(EndAnimation.instance.pin, p => p.childCount > 0);
+        s.WaitFor(() => MenuManager.instance.currentMenu);
+        float untied = WeaveManager.instance.untiedNodePerGame, time = GameManager.globalTime;
+        Assert.True(untied > 0 && time > 8);
+        shown = s.Do("wait 1", "show");
+        Assert.Contains("Open menus: Score", shown);
+        Assert.Contains("ScoreTime_Sec \"" + (int)time + "\"", shown);
+        Assert.Contains("NewBest", shown);
+        Assert.Contains("Analytics: Game {value=" + time + ", nodes=" + (int)untied + "}", s.Output);
+        Assert.Equal(Mathf.RoundToInt(untied), CashManager.cashValue);
+        Assert.Equal(time, PlayerPrefs.GetFloat("BestTime"));
+
         s.Do("click MenuManager Reset 0.2", "wait 1");
-        System.Console.Error.WriteLine("cash " + CashManager.cashValue + " best " + GameManager.bestTime);
-        string round = s.Untie();
-        for (int i = 0; i < 25 && GameManager.inGame; i++)
-            round += s.Untie();
-        for (int i = 0; i < 200 && !MenuManager.instance.currentMenu; i++) s.Do("wait 0.1");
-        round += s.Do("wait 1", "show");
-        round += "time " + GameManager.globalTime + " offset " + Mover.offset + "\n";
-        round += s.Do("click AdHelp GetHelp", "wait 0.5", "show");
-        round += "time " + GameManager.globalTime + " offset " + Mover.offset + "\n";
-        round += s.Do("wait 1.5", "show");
-        for (int i = 0; i < 25 && GameManager.inGame; i++)
-            round += s.Untie();
-        round += "time " + GameManager.globalTime + " offset " + Mover.offset + "\n";
-        round += s.Do("wait 20", "show");
-        System.Console.Error.WriteLine(round);
+        s.Untie();
+        s.WaitFor(() => MenuManager.instance.currentMenu);
+        shown = s.Do("wait 1", "show");
+        Assert.Contains("RecordTime_Sec \"" + (int)time + "\"", shown);
+        Assert.DoesNotContain("NewBest", shown);
+    }
+
+    [Fact]
+    public void J3_CoinContinueTakes1500AndRewindsAboutTwoSeconds()
+    {
+        using Session s = NoTutorial(cash: 2000);
+        s.Do("click MenuManager Reset 0.2", "wait 1");
+        s.PlayUntil(6);
+        s.WaitFor(() => MenuManager.instance.currentMenu);
+        string shown = s.Do("wait 1", "show");
+        Assert.Contains("Open menus: AdHelp", shown);
+        Assert.Contains("Coins \"Go on for 1500 coins\"", shown);
+        Assert.Contains("Life fill 0.6", shown);
+        float time = GameManager.globalTime, offset = Mover.offset;
+        s.Do("click AdHelp GetHelp", "wait 1.2");
+        Assert.Equal(500, CashManager.cashValue);
+        Assert.InRange(GameManager.globalTime, time - 2.2f, time - 1.4f);
+        Assert.True(Mover.offset < offset && GameManager.inGame);
+        s.Do("wait 1");
+        Assert.True(Mover.IsMoving() && GameManager.globalTime > time - 1.2f);
+    }
+
+    [Fact]
+    public void J3_AdContinueOfferedAndItsCountdownEndingGivesTheScore()
+    {
+        using Session s = new Session().Launch(() => PlayerPrefs.SetInt("ShowTutorial", 0));
+        s.Do("click MenuManager Reset 0.2", "wait 1");
+        s.PlayUntil(6);
+        s.WaitFor(() => MenuManager.instance.currentMenu);
+        Assert.Contains("Ads \"Watch a video to go on\"", s.Do("wait 0.1", "show"));
+        Assert.Contains("Open menus: AdHelp", s.Do("wait 2.5", "show"));
+        string shown = s.Do("wait 0.6", "show");
+        Assert.Contains("Open menus: Score", shown);
+        Assert.Contains("Analytics: Game", shown);
+    }
+
+    [Fact]
+    public void J18_TutorialAtFirstPlayStepsAfterEachAnimationAndStartsTheGame()
+    {
+        using Session s = new Session().Launch();
+        Assert.Contains("TutorialPanel", s.Do("click MenuManager Reset 0.2", "wait 0.5", "show"));
+        s.Do("key Alpha1", "click TutorialPanel ContinueTutorial");
+        Assert.False(GameManager.started);
+        s.Do("wait 1", "click TutorialPanel ContinueTutorial", "click TutorialPanel ContinueTutorial");
+        Assert.False(GameManager.started);
+        s.Do("wait 1", "click TutorialPanel ContinueTutorial");
+        Assert.True(GameManager.started && GameManager.inGame && !GameManager.inTutorial);
+        Assert.DoesNotContain("TutorialPanel", s.Do("click TutorialPanel Disable", "show"));
+    }
+
+    [Theory]
+    [InlineData(0, 5)]
+    [InlineData(30, 10)]
+    public void J18_TutorialShowsItselfAfterIdleBeforeTheFirstMove(float best, float idle)
+    {
+        using Session s = NoTutorial(best: best);
+        Assert.DoesNotContain("TutorialPanel", s.Do("click MenuManager Reset 0.2", "wait " + (idle - 0.5f), "show"));
+        Assert.Contains("TutorialPanel", s.Do("wait 1", "show"));
     }
 }

@@ -71,6 +71,22 @@ public sealed class Session : IDisposable
         return Do("key Alpha" + (gap + 1), "wait 0.2");
     }
 
+    /// <summary>Keeps the weave untied until the clock reaches the time or the round is lost.</summary>
+    public void PlayUntil(float time)
+    {
+        do
+            Untie();
+        while (GameManager.inGame && GameManager.globalTime < time);
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most a minute.</summary>
+    public void WaitFor(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+            Do("wait 0.1");
+        Assert.True(done());
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
