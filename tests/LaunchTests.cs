@@ -20,4 +20,23 @@ public class LaunchTests
         Assert.Equal(2, PlayerPrefs.GetInt("NumStartGames"));
         Assert.False(GameManager.showTutorial);
     }
+
+    [Fact]
+    public void J19_ScreenScalesAndDiagnosticsShow()
+    {
+        using Session s = new Session().Launch();
+        Assert.Contains("Camera Main Camera draws with shader Transparent\nWindow: 450 x 800", s.Output);
+        DebugManager.FixedPrint("fixed");
+        DebugManager.AddPrint("line");
+        string shown = s.Do("wait 0.5", "show");
+        Assert.Contains("Canvas scale 1.6\n", shown);
+        Assert.Contains("Framerate #00FF0080\n    Fps \"60\"", shown);
+        Assert.Contains("DebugText \"fixed / ------- / line / \"", shown);
+        Assert.Contains("Version \"1.0\"", shown);
+        Assert.DoesNotContain("Cover", shown);
+        Assert.Equal(Camera.main.transform.position.y - 8, CameraManager.origin.y, 3);
+        for (int i = 0; i < 10; i++)
+            Engine.Frame(1 / 25f);
+        Assert.Equal(new Color(1, 0.92f, 0.016f, 0.5f), Session.Get<UnityEngine.UI.Image>("Framerate").color);
+    }
 }
