@@ -45,7 +45,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Behaviour
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size;
 
         public bool OverlapPoint(Vector2 point)
         {
@@ -72,13 +72,13 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Object
     {
         public int width, height;
 
-        public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = true)
+        public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGB24, bool mipChain = true)
         {
             this.width = width;
             this.height = height;

@@ -49,8 +49,10 @@ public class PlayTests
         Assert.Equal(Mathf.RoundToInt(untied), CashManager.cashValue);
         Assert.Equal(time, PlayerPrefs.GetFloat("BestTime"));
 
-        s.Do("click MenuManager Reset 0.2", "wait 1");
-        s.Untie();
+        s.Do("click MenuManager Reset 0.2", "wait 1", "tap 450 100");
+        Assert.False(GameManager.started);
+        Assert.Contains("Sound Swap", s.Do("tap 375 100"));
+        Assert.True(GameManager.started);
         s.WaitFor(() => MenuManager.instance.currentMenu);
         shown = s.Do("wait 1", "show");
         Assert.Contains("RecordTime_Sec \"" + (int)time + "\"", shown);

@@ -47,6 +47,7 @@ public class WebTests
         Assert.DoesNotContain("AdsPanel", s.Do("wait 0.1", "show"));
         s.Launch(() => PlayerPrefs.SetInt("NumStartGames", 3));
         Assert.DoesNotContain("AdsPanel", s.Do("click MenuManager Reset 0.2", "wait 0.1", "show"));
+        Assert.False(Program.Find("SelfAds"));
     }
 
     [Fact]
