@@ -20,7 +20,14 @@ public static class Program
         Launch();
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
-            Run(line);
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
+            }
         if (!Engine.quit)
             Engine.Quit();
     }
