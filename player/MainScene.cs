@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static class MainScene
 {
-    public const int ThemeCount = 28;
+    const int ThemeCount = 28;
 
     /// <summary>Blank prefabs and silent music clips for Resources.Load.</summary>
     public static void RegisterResources()
