@@ -7,11 +7,7 @@ public class MenuTests
     [Fact]
     public void J4_MenusOpenAndCloseAndPauseEscapeAndExitWork()
     {
-        using Session s = new Session().Launch(() =>
-        {
-            PlayerPrefs.SetInt("ShowTutorial", 0);
-            Advertisement.unready.Add("rewardedVideo");
-        });
+        using Session s = Session.Returning(before: () => Advertisement.unready.Add("rewardedVideo"));
         foreach (string menu in new[] { "Settings", "Credits", "Themes" })
         {
             Assert.Contains("Open menus: MainMenu, " + menu + "\n", s.Do("click MenuManager AddMenu " + menu, "show"));
@@ -68,7 +64,7 @@ public class MenuTests
     [Fact]
     public void J15_MusicIntroLoopsAndFadesEffectsPlayAndMusicStopsAtGameEnd()
     {
-        using Session s = new Session().Launch(() => PlayerPrefs.SetInt("ShowTutorial", 0));
+        using Session s = Session.Returning();
         AudioSource music = Session.Get<AudioSource>("MusicManager");
         s.Do("wait 0.1");
         Assert.InRange(music.volume, 0.01f, 0.99f);

@@ -8,12 +8,9 @@ public class PlayTests
 {
     static Session NoTutorial(int cash = 0, float best = 0)
     {
-        return new Session().Launch(() =>
+        return Session.Returning(best, cash, before: () =>
         {
-            PlayerPrefs.SetInt("ShowTutorial", 0);
             PlayerPrefs.SetInt("PreAuthenticated", 1);
-            PlayerPrefs.SetInt("CashValue", cash);
-            PlayerPrefs.SetFloat("BestTime", best);
             Advertisement.unready.Add("rewardedVideo");
         });
     }
@@ -82,7 +79,7 @@ public class PlayTests
     [Fact]
     public void J3_AdContinueOfferedAndItsCountdownEndingGivesTheScore()
     {
-        using Session s = new Session().Launch(() => PlayerPrefs.SetInt("ShowTutorial", 0));
+        using Session s = Session.Returning();
         s.Do("click MenuManager Reset 0.2", "wait 1");
         s.PlayUntil(6);
         s.WaitFor(() => MenuManager.instance.currentMenu);

@@ -5,16 +5,6 @@ using Xunit;
 
 public class ServiceTests
 {
-    static Session Ready(float best = 0, int launches = 0)
-    {
-        return new Session().Launch(() =>
-        {
-            PlayerPrefs.SetInt("ShowTutorial", 0);
-            PlayerPrefs.SetFloat("BestTime", best);
-            PlayerPrefs.SetInt("NumStartGames", launches);
-        });
-    }
-
     static void LoseRound(Session s)
     {
         s.Do("click MenuManager Reset 0.2", "wait 1", "key Alpha1");
@@ -24,11 +14,7 @@ public class ServiceTests
     [Fact]
     public void J8_InterstitialAfterTheIntervalRewardedPaysAdContinueUnpaidAndReadiness()
     {
-        using Session s = new Session().Launch(() =>
-        {
-            PlayerPrefs.SetInt("ShowTutorial", 0);
-            Advertisement.unready.Add("rewardedVideo");
-        });
+        using Session s = Session.Returning(before: () => Advertisement.unready.Add("rewardedVideo"));
         LoseRound(s);
         Assert.DoesNotContain("Ad shown", s.Output);
         s.Do("wait 240");
@@ -83,7 +69,7 @@ public class ServiceTests
     [Fact]
     public void J9_PromptOnceSignInLoadsTheSavedProfileAndReportsGoOut()
     {
-        using Session s = Ready(best: 30);
+        using Session s = Session.Returning(best: 30);
         Assert.Contains("Open menus: MainMenu, ConnectGameServices", s.Do("click MenuManager Reset 0.2", "show"));
         Assert.DoesNotContain("achievement", s.Output);
         string signIn = s.Do("click GameManager Authenticate", "click MenuManager RemoveMenu ConnectGameServices");
@@ -111,7 +97,7 @@ public class ServiceTests
     [Fact]
     public void J12_RateScreenOnceFromTheFourthLaunchAndRatePanelOnlyBeforeRating()
     {
-        using Session s = Ready(best: 25, launches: 3);
+        using Session s = Session.Returning(best: 25, launches: 3);
         Assert.Contains("Open menus: MainMenu, Rate", s.Do("show"));
         AltOptionManager.instance.panels[0].probability = 1;
         AltOptionManager.instance.CheckPanels();
@@ -126,7 +112,7 @@ public class ServiceTests
     [Fact]
     public void J13_ShareTextAndScoreScreenshotOpenTheShareSheet()
     {
-        using Session s = Ready(best: 12.345f);
+        using Session s = Session.Returning(best: 12.345f);
         string text = s.Do("click MenuManager Share", "wait 0.1");
         Assert.Contains("Android: currentActivity.startActivity(android.content.Intent.createChooser(android.content.Intent{setAction(ACTION_SEND), putExtra(EXTRA_TEXT, Hey, I'm playing this cool new game #VALRETIX. Check it out, I bet you can't beat my high score of 12.34! --> https://play.google.com/store/apps/details?id=com.PrileTix.VALRETIX), setType(image/jpeg)}, Sharing is caring...))", text);
         GameManager.globalTime = 7.891f;
@@ -141,7 +127,7 @@ public class ServiceTests
     [Fact]
     public void J14_LinksOpenTheirWebAddresses()
     {
-        using Session s = Ready();
+        using Session s = Session.Returning();
         string opened = s.Do("click MenuManager OpenSite https://example.org/", "click MenuManager OpenStore", "click MenuManager SendEmail",
             "click MenuManager OpenTwitter", "click MenuManager OpenTwitterPrileTix", "click MenuManager OpenFacebook",
             "click MenuManager OpenItunes", "click MenuManager OpenPlayStore");
@@ -156,7 +142,7 @@ public class ServiceTests
     [Fact]
     public void J16_AnalyticsEventsGoOutFromWhereTheGameSendsThem()
     {
-        using Session s = Ready();
+        using Session s = Session.Returning();
         Assert.Contains("Analytics: Game {version=1.0}", s.Output);
         Assert.Contains("Analytics: UA_RewardedAds {value=1, type=EARN}", s.Do("click AdvertisingManager ShowRewardedAd true", "wait 2"));
         Assert.Contains("Analytics: UnlockTheme {themeNum=1}", s.Do("pointerup Theme_1"));
@@ -168,7 +154,7 @@ public class ServiceTests
     [Fact]
     public void J17_ProfileCountsUsageAndGoesOutAndBackIn()
     {
-        using Session s = Ready(best: 5);
+        using Session s = Session.Returning(best: 5);
         s.Do("wait 2", "quit");
         Assert.InRange(PlayerPrefs.GetFloat("AppUsageSeconds"), 2, 2.1f);
         s.Launch(() => PlayerPrefs.SetInt("Theme_THEME 3", 1));

@@ -44,6 +44,20 @@ public sealed class Session : IDisposable
         return this;
     }
 
+    /// <summary>A launch after the first, so no tutorial waits, with the best time, coins and launch
+    /// count given; before adds a test's own data.</summary>
+    public static Session Returning(float best = 0, int cash = 0, int launches = 0, Action before = null)
+    {
+        return new Session().Launch(() =>
+        {
+            PlayerPrefs.SetInt("ShowTutorial", 0);
+            PlayerPrefs.SetFloat("BestTime", best);
+            PlayerPrefs.SetInt("CashValue", cash);
+            PlayerPrefs.SetInt("NumStartGames", launches);
+            before?.Invoke();
+        });
+    }
+
     /// <summary>Runs the start's commands; answers what they printed.</summary>
     public string Do(params string[] commands)
     {

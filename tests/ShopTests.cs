@@ -4,15 +4,10 @@ using Xunit;
 
 public class ShopTests
 {
-    static Session WithCoins(int cash)
-    {
-        return new Session().Launch(() => PlayerPrefs.SetInt("CashValue", cash));
-    }
-
     [Fact]
     public void J6_ThemeShopSellsWithEnoughCoinsDeniesWithFewAndKeepsTheSelection()
     {
-        using Session s = WithCoins(1200);
+        using Session s = Session.Returning(cash: 1200);
         string shown = s.Do("click MenuManager AddMenu Themes", "wait 1.2", "show");
         Assert.Contains("ThemeName \"THEME 1\"", shown);
         Assert.Contains("Price \"500\"", shown);
@@ -52,7 +47,7 @@ public class ShopTests
     [Fact]
     public void J6_BadgeCountsThemesInListOrderUntilOneIsTooDear()
     {
-        using Session s = WithCoins(2999);
+        using Session s = Session.Returning(cash: 2999);
         s.Do("wait 0.1");
         Assert.Equal(2, ThemesManager.UnlockableThemesNum());
         CashManager.Add(1);
@@ -62,7 +57,7 @@ public class ShopTests
     [Fact]
     public void J7_BalanceCountsUpAndDownPopsTheAmountAndIsSaved()
     {
-        using Session s = WithCoins(100);
+        using Session s = Session.Returning(cash: 100);
         Assert.Contains("Cash \"100\"", s.Do("show"));
         s.Do("click AdvertisingManager ShowRewardedAd true", "wait 0.2");
         int shown = int.Parse(Session.Get<Text>("Cash").text);
@@ -80,7 +75,7 @@ public class ShopTests
     [Fact]
     public void CashManager_SubTakesAtMostTheBalanceAndAllowSubNeedsTheWholeValue()
     {
-        using Session s = WithCoins(1200);
+        using Session s = Session.Returning(cash: 1200);
         Assert.True(CashManager.AllowSub(1200));
         Assert.False(CashManager.AllowSub(1201));
         CashManager.Sub(5000);
