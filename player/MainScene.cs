@@ -128,10 +128,10 @@ public static class MainScene
 
         Transform main = Panel("MainMenu", basePanel);
         Label("Title", main, "Untie the knots");
-        GameObject themesButton = Obj("ThemesButton", main);
-        themesButton.AddComponent<CanvasGroup>();
-        Label("Badge", themesButton.transform);
-        themesButton.AddComponent<NewThemeCounter>();
+        GameObject badge = Obj("Badge", Obj("ThemesButton", main).transform);
+        badge.AddComponent<CanvasGroup>();
+        Label("Count", badge.transform);
+        badge.AddComponent<NewThemeCounter>();
         GameObject rewardButton = Obj("RewardButton", main);
         Label("Reward", rewardButton.transform, "Watch a video: +500");
         RewardManager reward = rewardButton.AddComponent<RewardManager>();

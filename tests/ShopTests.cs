@@ -12,7 +12,7 @@ public class ShopTests
         Assert.Contains("ThemeName \"THEME 1\"", shown);
         Assert.Contains("Price \"500\"", shown);
         Assert.Contains("Price \"15000\"", shown);
-        Assert.Contains("Badge \"1\"", shown);
+        Assert.Contains("Count \"1\"", shown);
         Assert.True(Program.Find("Theme_2/Locked").activeSelf);
         s.Do("wait 2");
         shown = s.Do("pointerup Theme_2", "wait 0.1", "show");
@@ -48,10 +48,12 @@ public class ShopTests
     public void J6_BadgeCountsThemesInListOrderUntilOneIsTooDear()
     {
         using Session s = Session.Returning(cash: 2999);
-        s.Do("wait 0.1");
-        Assert.Equal(2, ThemesManager.UnlockableThemesNum());
+        Assert.Contains("Badge\n            Count \"2\"", s.Do("wait 0.1", "show"));
         CashManager.Add(1);
         Assert.Equal(3, ThemesManager.UnlockableThemesNum());
+        CashManager.Sub(2600);
+        string shown = s.Do("wait 0.1", "show");
+        Assert.Contains("ThemesButton\n          Badge alpha 0.00", shown);
     }
 
     [Fact]
