@@ -1,6 +1,9 @@
 // Stand-ins for the outside services the game calls through Unity: Unity Ads (Advertisement),
 // Unity Analytics and the Social API of the game service (sign-in, achievements, leaderboard).
 // None is rebuilt: each prints what a person would see and answers as the service would.
+// Every ad is ready, as when each placement has loaded one, except the placements named in the
+// setting ADS_UNREADY (comma-separated: rewardedVideo, video, interstitialVideo), read at each
+// launch; tests set Advertisement.unready themselves.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -13,7 +16,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>Every placement is ready unless a test names it here.</summary>
+        /// <summary>Every placement is ready unless ADS_UNREADY or a test names it here.</summary>
         public static readonly HashSet<string> unready = new HashSet<string>();
 
         public static bool IsReady(string placementId) { return !unready.Contains(placementId); }
