@@ -51,7 +51,13 @@ public class AltOptionManager : MonoBehaviour
                     break;
             }
 
+#if UNITY_IOS
+            noControl = noControl && panels[i].iOSEnabled;
+#elif UNITY_ANDROID
             noControl = noControl && panels[i].androidEnabled;
+#else
+            noControl = noControl && panels[i].standaloneEnabled;
+#endif
 
             if (Random.Range(0f, 1f) < panels[i].probability && noControl)
             {

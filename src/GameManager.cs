@@ -238,10 +238,11 @@ public class GameManager : MonoBehaviour {
             StartGame(true);
         }
         // A pending best-time coroutine is stopped so it cannot toggle panels during the next
-        // round.
+        // round, and the clock it hid is shown again.
         if (showBestTime != null) {
             StopCoroutine(showBestTime);
             showBestTime = null;
+            time_Panel.GetComponent<CanvasGroup>().alpha = 1;
         }
     }
 

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Two menu layers: currentMenu as the base and currentAddedMenu on top. ShowMenu replaces both,
-/// AddMenu toggles the top one.
+/// AddMenu toggles the top one or puts another in its place.
 /// </summary>
 public class MenuManager : MonoBehaviour
 {
@@ -189,9 +189,12 @@ public class MenuManager : MonoBehaviour
 
     public void AddMenu(Menu menu)
     {
-        // Passing the current top menu closes it, so one button can open and close it.
+        // Passing the current top menu closes it, so one button can open and close it. Another
+        // menu closes it and takes its place, as the top layer holds one menu.
         if (menu != currentAddedMenu)
         {
+            if (currentAddedMenu != null)
+                currentAddedMenu.IsOpen = false;
             menu.IsOpen = true;
             currentAddedMenu = menu;
 

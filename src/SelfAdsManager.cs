@@ -134,7 +134,9 @@ public class SelfAdsManager : MonoBehaviour
 			Debug.Log(www.error);
 			yield break;
 		}
-		Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		Sprite spr = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 		imagePlane.sprite = spr;
 
 		// The banner waits for the main scene. If the player is in a game by then, it is dropped.

@@ -53,6 +53,7 @@ public class ShareScreenshot : MonoBehaviour {
 
                 // convert the texture to a JPG
                 var b = screenTexture.EncodeToJPG();
+                Destroy(screenTexture);
 
                 // create a file name
                 destination = Path.Combine(Application.persistentDataPath, "toShare.jpg");
@@ -85,13 +86,12 @@ public class ShareScreenshot : MonoBehaviour {
 			}
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareString);
 			// set the type
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject>("setType", shareType == ShareType.Score ? "image/jpeg" : "text/plain");
 			// create the com.unity3d.player.Unity class
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			// create the intent with a chooser
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-			// Love shares carry only text, but the intent type is still set to image/jpeg for both
-			// kinds.
+			// Love shares carry only text, typed text/plain; score shares are typed image/jpeg.
 			AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, shareType != ShareType.Score ? "Sharing is caring..." : "Share to...");
 			currentActivity.Call("startActivity", jChooser);
 		}

@@ -104,7 +104,8 @@ public class Theme : MonoBehaviour, IPointerUpHandler
 			if (WeaveManager.instance)
 				WeaveManager.instance.themes [themeNum].unlocked = true;
 		}
-		lockedTr.SetActive (!unlocked);
+		// During the unlock fade the lock overlay stays; Update hides it when the fade ends.
+		lockedTr.SetActive (!unlocked || unlockAnimationFader.IsFading);
 		unlockedTr.SetActive (unlocked);
 	}
 
@@ -155,10 +156,10 @@ public class Theme : MonoBehaviour, IPointerUpHandler
 			// activated so the saved selection matches an unlocked theme.
 			if (CashManager.AllowSub (price)) {
 				CashManager.Sub (price, 0f);
-				Unlock (true);
-				ThemesManager.ActivateTheme (this);
 				unlockAnimationFader.Reset ();
 				unlockAnimationFader.StartFadeUp (1);
+				Unlock (true);
+				ThemesManager.ActivateTheme (this);
 				unlockedEffect.Play ();
 				WeaveManager.instance.themes [themeNum].unlocked = true;
 

@@ -56,8 +56,8 @@ public class ThemesManager : MonoBehaviour {
 	{
 		for (int i = 0; i < allThemes.Length; i++)
 		{
-			// Strict less-than: a theme costing exactly the coin balance does not count here.
-			if (!allThemes[i].unlocked && allThemes[i].price < CashManager.cashValue && allThemes[i].name!="Random")
+			// A theme costing exactly the coin balance counts, as in UnlockableThemesNum.
+			if (!allThemes[i].unlocked && allThemes[i].price <= CashManager.cashValue && allThemes[i].name!="Random")
 				return true;
 		}
 		return false;

@@ -23,6 +23,8 @@ public class MenuTests
         float time = GameManager.globalTime;
         s.Do("wait 1");
         Assert.Equal(time, GameManager.globalTime);
+        Assert.Contains("Open menus: Settings\n", s.Do("click MenuManager AddMenu Settings", "show"));
+        Assert.Contains("Open menus: \n", s.Do("click MenuManager AddMenu Settings", "show"));
         s.Do("click MenuManager RemoveMenu Pause", "wait 0.1", "background", "foreground");
         Assert.Contains("Open menus: Pause\n", s.Do("show"));
         s.Do("click MenuManager RemoveMenu Pause");

@@ -57,6 +57,18 @@ public class PlayTests
     }
 
     [Fact]
+    public void J2_ClockShowsInTheNextRoundWhenTheRoundEndsUnderTheBestLabel()
+    {
+        using Session s = NoTutorial(best: 1);
+        s.Do("click MenuManager Reset 0.2", "wait 1", "key Alpha1", "wait 1.3");
+        Assert.Contains("Time_Panel alpha 0.00", s.Do("show"));
+        s.Do("click MenuManager AddMenu Pause", "click MenuManager ShowMenu MainMenu", "click MenuManager ResetMainMenu 0.2", "wait 1");
+        string shown = s.Do("click MenuManager Reset 0.2", "wait 1", "show");
+        Assert.Contains("Time_Panel\n", shown);
+        Assert.DoesNotContain("BestLabel_Panel", shown);
+    }
+
+    [Fact]
     public void J3_CoinContinueTakes1500AndRewindsAboutTwoSeconds()
     {
         using Session s = NoTutorial(cash: 2000);

@@ -114,7 +114,7 @@ public class ServiceTests
     {
         using Session s = Session.Returning(best: 12.345f);
         string text = s.Do("click MenuManager Share", "wait 0.1");
-        Assert.Contains("Android: currentActivity.startActivity(android.content.Intent.createChooser(android.content.Intent{setAction(ACTION_SEND), putExtra(EXTRA_TEXT, Hey, I'm playing this cool new game #VALRETIX. Check it out, I bet you can't beat my high score of 12.34! --> https://play.google.com/store/apps/details?id=com.PrileTix.VALRETIX), setType(image/jpeg)}, Sharing is caring...))", text);
+        Assert.Contains("Android: currentActivity.startActivity(android.content.Intent.createChooser(android.content.Intent{setAction(ACTION_SEND), putExtra(EXTRA_TEXT, Hey, I'm playing this cool new game #VALRETIX. Check it out, I bet you can't beat my high score of 12.34! --> https://play.google.com/store/apps/details?id=com.PrileTix.VALRETIX), setType(text/plain)}, Sharing is caring...))", text);
         GameManager.globalTime = 7.891f;
         string score = s.Do("click ShareScreenshot Share", "wait 0.1");
         string file = Path.Combine(Application.persistentDataPath, "toShare.jpg");

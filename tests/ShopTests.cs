@@ -18,7 +18,6 @@ public class ShopTests
         shown = s.Do("pointerup Theme_2", "wait 0.1", "show");
         Assert.Equal(200, CashManager.cashValue);
         Assert.Contains("Analytics: UnlockTheme {themeNum=2}", shown);
-        Assert.False(Program.Find("Theme_2/Locked").activeSelf);
         Assert.Equal(2, WeaveManager.instance.SelectedTheme);
         Assert.True(Mover.offset < 1);
         Assert.Equal(WeaveManager.instance.themes[2].colors[0], Session.Get<WeaveManager>("Weave").transform.GetChild(0).GetComponent<SpriteRenderer>().color);
@@ -28,6 +27,8 @@ public class ShopTests
         Assert.Contains("Theme_1 at (", shown);
         Assert.Equal(200, CashManager.cashValue);
         Assert.True(Program.Find("Theme_1/Locked").activeSelf);
+        s.Do("wait 0.5");
+        Assert.False(Program.Find("Theme_2/Locked").activeSelf);
 
         s.Do("pointerup Random");
         int random = WeaveManager.instance.SelectedTheme;
