@@ -13,7 +13,7 @@ public class EndAnimation : MonoBehaviour {
     public AnimationCurve anim;
 
     Transform transform;
-    new Utility.Fader endAnimationFader = new Utility.Fader(0.4f);
+    Utility.Fader endAnimationFader = new Utility.Fader(0.4f);
 
     private void Awake() {
         instance = this;

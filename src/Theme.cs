@@ -54,7 +54,7 @@ public class Theme : MonoBehaviour, IPointerUpHandler
 				reduce = 1000;
 			}
 			// E.g. theme 10: percent 9/26 gives 5519, below 10000 so the step is 500, giving 5500.
-			price = (int)(price / reduce) * reduce;
+			price = price / reduce * reduce;
 		}
 		unlockedTr = Utility.RecursiveSearch (this.transform, "Unlocked").gameObject;
 		img = unlockedTr.GetComponent <Image> ();

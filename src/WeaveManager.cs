@@ -142,7 +142,7 @@ public class WeaveManager : MonoBehaviour {
 			segmentInstance.GetComponent<SpriteRenderer>().sortingOrder = Mathf.RoundToInt((actPos.x + 4) * 0.5f) % 2 == 1 ? 1 : 0;
 			segmentInstance.parent = transform;
 
-			bended = nextOffset.x != 0 ? true : false;
+			bended = nextOffset.x != 0;
 			// Column distance to the next row; nextOffset.x of -4 gives bendFactor 2.
 			bendFactor = Mathf.Abs(Mathf.RoundToInt((nextOffset.x) * 0.5f));
 			originallyBended = actPos.x != nextPos.x;
@@ -191,7 +191,7 @@ public class WeaveManager : MonoBehaviour {
 					nextOffset = usedOffset;
 				}
 				actPos = sphereInstance.localPosition;
-				bended = nextOffset.x != 0 ? true : false;
+				bended = nextOffset.x != 0;
 				bendFactor = Mathf.Abs(Mathf.RoundToInt((nextOffset.x) * 0.5f));
 				
 			} else {
@@ -300,9 +300,8 @@ public class WeaveManager : MonoBehaviour {
 		for (int i = 0; i < sequence.Length; i++) {
 			Node[] s = GetSequence (i);
 			if (s != null) {
-				Node[] nodes = s;
-				for (int j = 0; j < nodes.Length; j++) {
-					nodes [j].Dispose ();
+				for (int j = 0; j < s.Length; j++) {
+					s [j].Dispose ();
 				}
 			}
 		}
@@ -325,7 +324,7 @@ public class WeaveManager : MonoBehaviour {
 	/// </summary>
 	private void InstantiateSegments (int[] actSeq, int[] nextSeq, float y) {
 		if (nextSeq != null) {
-			Node[] newSeq = new Node[5];
+			Node[] newSeq = new Node[numColors];
 			for (int i = 0; i < numColors; i ++) {
 				Vector3 actPos = new Vector3(i * 2 - 4, y, 0);
 				Vector3 nextPos = new Vector3(GetIndex(nextSeq, actSeq[i]) * 2 - 4, y + 2, 0);
