@@ -122,16 +122,16 @@ public class ProfileManager : MonoBehaviour
     public static TimeSpan GetAppUsage()
     {
         // Usage is written to PlayerPrefs on every query as well as on destroy.
-        SaveTimestamp();
+        SaveAppUsage();
         // Only whole seconds are kept: 125.7 becomes 00:02:05.
         return new TimeSpan(0, 0, (int)instance.appUsage);
     }
 
     void OnDestroy()
     {
-        SaveTimestamp();
+        SaveAppUsage();
     }
-    static void SaveTimestamp()
+    static void SaveAppUsage()
     {
         PlayerPrefs.SetFloat("AppUsageSeconds", instance.appUsage);
         PlayerPrefs.Save();
